@@ -20,7 +20,7 @@ namespace DVK.SP2007
             SPSite topSite = properties.Feature.Parent as SPSite;
             if (topSite == null)
             {
-                logger.LogError(LoggerEvents.ConfigurationError, "Invalid parent. Must be SPSite (scope='Site'). Is of type '{0}'.",
+                logger.LogError(LoggerEvents.InvalidFeatureParent, "Invalid parent. Must be SPSite (scope='Site'). Is of type '{0}'.",
                     properties.Feature.Parent.GetType().ToString());
                 return;
             }

@@ -1,7 +1,7 @@
 using System;
 
 using System.Linq;
-using DVK.SP2007.Constants.Fields;
+using static DVK.SP2007.Constants.Fields;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.Administration;
 using Microsoft.SharePoint.WebControls;
@@ -128,7 +128,7 @@ namespace DVK.SP2007
             }
             catch (DvkException exc)
             {
-              _logger.LogError(LoggerEvents.ArchivingError, exc, "{0}: Failed to archive sent item with Id: {1}, Name: {2}, Source: {3}, Target: {4}.", 
+              _logger.LogError(LoggerEvents.ArchivingMessageFailed, exc, "{0}: Failed to archive sent item with Id: {1}, Name: {2}, Source: {3}, Target: {4}.", 
                 web.Url, message.ID, message.Name, message.Url, targetFolder);
             }
         }
@@ -152,7 +152,7 @@ namespace DVK.SP2007
             }
             catch (DvkException exc)
             {
-              _logger.LogError(LoggerEvents.ArchivingError, exc, "{0}: Failed to archive received item with Id: {1}, Name: {2}, Source: {3}, Target: {4}.", 
+              _logger.LogError(LoggerEvents.ArchivingMessageFailed, exc, "{0}: Failed to archive received item with Id: {1}, Name: {2}, Source: {3}, Target: {4}.", 
                 web.Url, message.ID, message.Name, message.Url, targetFolder);
             }
         }

@@ -67,7 +67,7 @@ namespace DVK.SP2007
             {
                 // Any failure stops the remaining copies and is only logged; the paths logged are
                 // those of the zone being processed when it failed.
-                _logger.LogError(LoggerEvents.FailedToCopyRsxFilesToResourcesFolder, ex, "{0}: Failed to copy resx files. Source: {1}, destination: {2}.",
+                _logger.LogError(LoggerEvents.FailedToCopyResourcesToWebApp, ex, "{0}: Failed to copy resx files. Source: {1}, destination: {2}.",
                                  _site.Url, sourceFilepath, destinationFilepath);
             }
         }

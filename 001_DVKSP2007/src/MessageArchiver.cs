@@ -96,7 +96,7 @@ namespace DVK.SP2007
             {
                 //if not, then it means that there is such file (with the same filename in target list) and the user should be
                 //informed about this and not send the file
-                if (itemSendingStatus == DvkSendingStatus.Error || itemSendingStatus == DvkSendingStatus.Queued)
+                if (itemSendingStatus == DvkSendingStatus.Canceled || itemSendingStatus == DvkSendingStatus.Waiting)
                 {
                     throw new DvkException(DvkWeb.SendToDVK_ExceptionItemWithTheFilenameExists);
                 }

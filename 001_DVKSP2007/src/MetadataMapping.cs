@@ -4,8 +4,8 @@ using System.Linq;
 using Microsoft.SharePoint;
 using Constants=DVK.SP2007.Constants;
 using DVK.SP2007.UniversalClient;
-using DVK.SP2007.Constants.Fields.DvkMappingLevel;
-using DVK.SP2007.Constants.Fields.DvkMappingApplyingTo;
+using static DVK.SP2007.Constants.Fields.DvkMappingLevel;
+using static DVK.SP2007.Constants.Fields.DvkMappingApplyingTo;
 
 namespace DVK.SP2007
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Web.Script.Serialization;
-using DVK.SP2007.Constants.Fields;
+using static DVK.SP2007.Constants.Fields;
 using Microsoft.SharePoint;
 namespace DVK.SP2007
 {

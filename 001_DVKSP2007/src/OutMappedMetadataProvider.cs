@@ -4,7 +4,7 @@ namespace DVK.SP2007
     using System.Collections.Generic;
     using System.Linq;
     using Microsoft.SharePoint;
-    using DVK.SP2007.Constants.Fields;
+    using static DVK.SP2007.Constants.Fields;
 
     public class OutMappedMetadataProvider : IMappedMetadataProvider
     {

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using Microsoft.SharePoint;
 using DVK.SP2007.UniversalClient;
 using DVK.SP2007.Resources;
-using DVK.SP2007.Constants.Fields.DvkMappingLevel;
-using DVK.SP2007.Constants.Fields.DvkMappingApplyingTo;
+using static DVK.SP2007.Constants.Fields.DvkMappingLevel;
+using static DVK.SP2007.Constants.Fields.DvkMappingApplyingTo;
 
 namespace DVK.SP2007
 {
@@ -93,7 +93,7 @@ namespace DVK.SP2007
             message.DataXml.MetaXml.AddEnclosure(Comments);
             message.DataXml.MetaXml.AddOrUpdateLetterMetadata(sendDate, String.Empty, DvkType, DocumentLanguage, message.Title);
             message.DataXml.MetaXml.AddOrUpdateLetterMetadataElement(DvkMetaXmlPart.ElementNameLetterMetadataVersion, DocumentVersion);
-            message.DataXml.MetaXml.AddSignature(Sender.FirstName, Sender.SurName, Sender.JobTitle, Sender.Email, Sender.Telephone);
+            message.DataXml.MetaXml.AddSignature(Sender.FirstName, Sender.SurName, Sender.JobTitle, Sender.Email, Sender.Telephone, sendDate);
 
             //Add metaInfo
             if (Author != null)
@@ -116,7 +116,7 @@ namespace DVK.SP2007
             // Only web-level mappings for outgoing messages apply. Each row copies a field of the
             // current item into a named child element, and a missing field name makes the indexer
             // throw.
-            var rows = mr.GetMapping(DvkMappingLevelChoices.Web, applyingTo: DvkMappingApplyingToChoices.Out);
+            var rows = mr.GetMapping(DvkMappingLevelChoices.Web, null, applyingTo: DvkMappingApplyingToChoices.Out);
             foreach (var r in rows)
             {
                 message.DataXml.AddElement(r.DvkParentElementName, r.DvkElementName, _currentItem[r.SPFieldName]);

@@ -54,7 +54,7 @@ namespace DVK.SP2007
                                                                 }
                                                },
                                   SendingDate = _listItem[Constants.Fields.SendingDate.Name] as System.DateTime?,
-                                  SendingStatus = DvkSendingStatus.New,
+                                  SendingStatus = DvkSendingStatus.Waiting,
                                   StatusUpdateNeeded = (bool)_listItem[Constants.Fields.StatusUpdateNeeded.Name]
                               };
 

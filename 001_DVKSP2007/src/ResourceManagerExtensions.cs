@@ -18,7 +18,7 @@ namespace DVK.SP2007
         public static string GetResourceBasedOnEnumElement<T>(this ResourceManager resourceManager, T enumValue)
         {
             // The resource key is "<enum type name>_<member name>". Example:
-            // DvkSendingStatus.DvkSent looks up "DvkSendingStatus_DvkSent".
+            // DvkSendingStatus.Sent looks up "DvkSendingStatus_Sent".
             var type = typeof(T);
             // If the value is not a defined member, GetName returns null and the key ends with a
             // bare "_".

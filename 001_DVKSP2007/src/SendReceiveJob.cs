@@ -88,7 +88,7 @@ namespace DVK.SP2007
                         // the DAO.
                         if (connectionstring == null)
                         {
-                            _logger.LogError(LoggerEvents.JobDvkConnectionStringNull,
+                            _logger.LogError(LoggerEvents.ConnectionStringIsNotConfigured,
                                 "{0}: ConnectionString is null.", web.Url);
 
                             return;
@@ -104,7 +104,7 @@ namespace DVK.SP2007
             }
             catch (Exception ex)
             {
-                _logger.LogError(LoggerEvents.JobDvkSendAndReceiveFailed, ex, "SendReceive was interrupted.");
+                _logger.LogError(LoggerEvents.UnhandledExceptionEncountered, ex, "SendReceive was interrupted.");
             }
             finally
             {
@@ -139,7 +139,7 @@ namespace DVK.SP2007
                 }
                 catch (Exception ex)
                 {
-                    _logger.LogError(LoggerEvents.JobDvkSendAndReceiveFailed, "{0}: Failed to get incoming messages for processing. Exception details: {1}.", web.Url, ex.ToString());
+                    _logger.LogError(LoggerEvents.ReceiveDocumentFailed, "{0}: Failed to get incoming messages for processing. Exception details: {1}.", web.Url, ex.ToString());
                     // The run still goes on to sending, because Execute calls SendDocuments after
                     // this returns.
                     return; // no reason to go further, if incoming messages can't be read from UK database
@@ -180,7 +180,7 @@ namespace DVK.SP2007
                     catch (Exception ex)
                     {
                         // Log error and....
-                        _logger.LogError(LoggerEvents.JobDvkProcessIncomingMessageFailed, ex, "{0}: DvkMessageId={1}, Title={2}.", web.Url, incomingMessage.Id, incomingMessage.Title);
+                        _logger.LogError(LoggerEvents.ReceiveDocumentFailed, ex, "{0}: DvkMessageId={1}, Title={2}.", web.Url, incomingMessage.Id, incomingMessage.Title);
 
                         // if item was create, it has to be deleted.
                         if (destinationListItem != null)
@@ -250,7 +250,7 @@ namespace DVK.SP2007
                 }
                 catch (Exception ex)
                 {
-                    _logger.LogError(LoggerEvents.JobDvkSendFailed, ex, "{0}: Item sending failed (ItemId={1}, Name={2}).", web.Url, item.ID, item.Name);
+                    _logger.LogError(LoggerEvents.SendDocumentFailed, ex, "{0}: Item sending failed (ItemId={1}, Name={2}).", web.Url, item.ID, item.Name);
                 }
             }
             _logger.LogInformative("{0}: SendDocuments ended.", web.Url);
@@ -332,7 +332,7 @@ namespace DVK.SP2007
                     }
 
                     // if message is delivered, then no need to do status checking again
-                    if (outUkSendingStatus == UniversalClient.DvkSendingStatus.DvkSent)
+                    if (outUkSendingStatus == UniversalClient.DvkSendingStatus.Sent)
                     {
                         item["StatusUpdateNeeded"] = false;
                         statusUpdateRequired = true;
@@ -347,7 +347,7 @@ namespace DVK.SP2007
                 }
                 catch (Exception ex)
                 {
-                    _logger.LogError(LoggerEvents.JobDvkUpdateSentItemFailed, ex, "{0}: Sent item status updating failed (ItemId={1}, Name={2}, Message id: {3}).", web.Url,
+                    _logger.LogError(LoggerEvents.UpdateDocumentStatusFailed, ex, "{0}: Sent item status updating failed (ItemId={1}, Name={2}, Message id: {3}).", web.Url,
                         item.ID, item.Name, ukMessageId.Value);
                 }
             }

@@ -82,7 +82,7 @@ namespace DVK.SP2007
 
                         if (connectionstring == null)
                         {
-                            _logger.LogError(LoggerEvents.JobDvkConnectionStringNull,"{0}: ConnectionString is null.",web.Url);
+                            _logger.LogError(LoggerEvents.ConnectionStringIsNotConfigured,"{0}: ConnectionString is null.",web.Url);
 
                             return;
                         }
@@ -93,7 +93,7 @@ namespace DVK.SP2007
             }
             catch (Exception ex)
             {
-                _logger.LogError(LoggerEvents.JobDvkSendAndReceiveFailed, ex, "DVK Organizations synchronization was interrupted.");
+                _logger.LogError(LoggerEvents.SynchronizingOrganizationsFailed, ex, "DVK Organizations synchronization was interrupted.");
             }
             finally
             {
@@ -153,7 +153,7 @@ namespace DVK.SP2007
                 }
                 catch (Exception ex)
                 {
-                    _logger.LogError(LoggerEvents.JobDvkOrganisationsAddFailed, ex, "{0}: Adding organisation to Sharepoint list failed (Name: {1}, Code: {2}).", web.Url, dvkOrganisation.org_name, dvkOrganisation.org_code);
+                    _logger.LogError(LoggerEvents.CouldNotAddOrganisationToSPList, ex, "{0}: Adding organisation to Sharepoint list failed (Name: {1}, Code: {2}).", web.Url, dvkOrganisation.org_name, dvkOrganisation.org_code);
                 }
             }
         }

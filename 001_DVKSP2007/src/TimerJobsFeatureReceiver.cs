@@ -48,7 +48,7 @@ namespace DVK.SP2007
                 }
                 else
                 {
-                    _logger.LogError(LoggerEvents.TimerJobFeatureReceiverFeatureWrongScope, "{0}: Scope '{1}' not supported.",
+                    _logger.LogError(LoggerEvents.InvalidFeatureParent, "{0}: Scope '{1}' not supported.",
                                      web.Url, properties.Feature.Definition.Scope.ToString());
                     return;
                 }

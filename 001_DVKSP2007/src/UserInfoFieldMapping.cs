@@ -3,7 +3,7 @@ using System.Web.Script.Serialization;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.Administration;
 using System.Xml.Serialization;
-using DVK.SP2007.MOSS;
+using IXNENOR.SP2007.Moss;
 
 namespace DVK.SP2007
 {

@@ -5,7 +5,7 @@ namespace DVK.SP2007.Controls
     using System.Web;
     using System.Web.UI;
     using System.Web.UI.WebControls;
-    using DVK.SP2007.Constants.Fields;
+    using static DVK.SP2007.Constants.Fields;
     public class MappedMetadataViewer : System.Web.UI.UserControl
     {
         #region Controls

@@ -3,15 +3,13 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using DVK.SP2007.Constants;
-using DVK.SP2007.Constants.Fields;
+using static DVK.SP2007.Constants.Fields;
 using DVK.SP2007.Resources;
 using Microsoft.SharePoint.WebControls;
 using System.Linq;
 using System.Web;
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.Meetings;
 using Microsoft.SharePoint.Utilities;
-using DVK.SP2007.Utilities;
 using System.Web.UI.WebControls;
 using System.Web.Script.Serialization;
 

@@ -26,8 +26,8 @@ namespace DVK.SP2007.Pages
                 SPListItem item = web.GetListItem(itemUrl);
                 item["ToBeProcessed"] = true;
                 item["StatusUpdateNeeded"] = true;
-                item["SendingStatus"] = (int)DvkSendingStatus.RequestPreparationNotStarted;
-                item["SendingStatusText"] = new AspNetResourceManager().GetResourceBasedOnEnumElement<DvkSendingStatus>(DvkSendingStatus.RequestPreparationNotStarted);
+                item["SendingStatus"] = (int)DvkSendingStatus.WaitingInDHS;
+                item["SendingStatusText"] = new AspNetResourceManager().GetResourceBasedOnEnumElement<DvkSendingStatus>(DvkSendingStatus.WaitingInDHS);
 
                 item.UpdateOverwriteVersion();
             }

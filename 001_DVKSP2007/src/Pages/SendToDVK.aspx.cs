@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using DVK.SP2007.Controls;
 using DVK.SP2007.Presenters;
 using DVK.SP2007.Resources;
-using DVK.SP2007.Utils;
 using DVK.SP2007.Views;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.Utilities;

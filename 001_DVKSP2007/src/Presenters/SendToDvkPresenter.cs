@@ -5,7 +5,7 @@ namespace DVK.SP2007.Presenters
     using System.Web.Script.Serialization;
     using Microsoft.SharePoint;
     using Microsoft.SharePoint.WebControls;
-    using DVK.SP2007.Moss;
+    using IXNENOR.SP2007.Moss;
     using DVK.SP2007.UniversalClient;
     using DVK.SP2007.Views;
     using Resources;

@@ -192,7 +192,9 @@ namespace DVK.SP2007.UniversalClient
             XElement el = XElement.Parse(fileDat.GetDataFileXml());
 
             XmlDsigC14NTransform t = new System.Security.Cryptography.Xml.XmlDsigC14NTransform();
-            t.LoadInput(el);
+            System.Xml.XmlDocument document = new System.Xml.XmlDocument { PreserveWhitespace = true };
+            document.LoadXml(el.ToString(SaveOptions.DisableFormatting));
+            t.LoadInput(document);
             Stream s = (Stream)t.GetOutput(typeof(System.IO.Stream));
             StreamReader sr = new StreamReader(s);
 

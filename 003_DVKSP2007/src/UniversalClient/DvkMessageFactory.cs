@@ -71,7 +71,7 @@ namespace DVK.SP2007.UniversalClient
             // A fault is built only when a fault code is stored.
             if (!string.IsNullOrEmpty(message.fault_code))
             {
-                result.Fault = new DvkFault(message.fault_actor, message.fault_code, message.fault_string, message.fault_detail);
+                result.Fault = new DvkFault(message.fault_code, message.fault_actor, message.fault_string, message.fault_detail);
             }
             HandleDvkXmlOn(message, result);
             return result;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using DvkXsdObjects;
 
 namespace DVK.SP2007.UniversalClient
 {

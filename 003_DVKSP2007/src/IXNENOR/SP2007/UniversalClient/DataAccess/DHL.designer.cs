@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 
-namespace IXNENOR.SP2007.UniversalClient.DataAccess
+namespace DVK.SP2007.UniversalClient.DataAccess
 {
 	using System.Data.Linq;
 	using System.Data.Linq.Mapping;

@@ -1,0 +1,58 @@
+// Stand-in for the SharePoint 2007 host (not the real product): setup path, redirects and encoding.
+using System.IO;
+using System.Web;
+
+namespace Microsoft.SharePoint.Utilities
+{
+    public enum SPRedirectFlags
+    {
+        Default = 0,
+        CheckUrl = 1,
+        Trusted = 2,
+        RelativeToLayoutsPage = 4,
+        UseSource = 8,
+        RedirectToPostBackUrl = 16,
+    }
+
+    public static class SPUtility
+    {
+        /// <summary>A path under the setup ("12") folder named by the SharePoint.SetupPath setting.</summary>
+        public static string GetGenericSetupPath(string strSubdir)
+        {
+            return Path.Combine(StandInSettings.SetupPath, strSubdir);
+        }
+
+        public static bool Redirect(string url, SPRedirectFlags flags, HttpContext context)
+        {
+            string source = context.Request.QueryString["Source"];
+            if ((flags & SPRedirectFlags.UseSource) != 0 && !string.IsNullOrEmpty(source))
+            {
+                url = source;
+            }
+            context.Response.Redirect(url, false);
+            context.ApplicationInstance.CompleteRequest();
+            return true;
+        }
+    }
+
+    public static class SPEncode
+    {
+        public static string HtmlEncode(string keyOrValueToEncode)
+        {
+            return HttpUtility.HtmlEncode(keyOrValueToEncode);
+        }
+
+        public static string UrlEncode(string urlToEncode)
+        {
+            return HttpUtility.UrlEncode(urlToEncode);
+        }
+    }
+
+    public static class SPHttpUtility
+    {
+        public static string HtmlEncode(string keyOrValueToEncode)
+        {
+            return HttpUtility.HtmlEncode(keyOrValueToEncode);
+        }
+    }
+}
