@@ -85,6 +85,10 @@ namespace DVK.SP2007.Example
 
         private static void SetFields(SPListItem item, Dictionary<string, string> fields)
         {
+            if (fields.Count == 0 && !item.IsNew)
+            {
+                return;
+            }
             foreach (KeyValuePair<string, string> field in fields)
             {
                 item[field.Key] = field.Value;

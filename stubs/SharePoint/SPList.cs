@@ -137,7 +137,7 @@ namespace Microsoft.SharePoint
     {
         private readonly SPList _list;
         internal readonly ItemState State;
-        internal bool IsNew;
+        public bool IsNew { get; internal set; }
         private bool _modifiedSet;
 
         internal SPListItem(SPList list, ItemState state)

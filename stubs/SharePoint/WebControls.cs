@@ -34,6 +34,7 @@ namespace Microsoft.SharePoint.WebControls
     }
 
     /// <summary>A labelled form row whose template holds the input controls.</summary>
+    [ParseChildren(true)]
     public class InputFormControl : Control
     {
         public string LabelText { get; set; }
