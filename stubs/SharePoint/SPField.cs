@@ -146,7 +146,7 @@ namespace Microsoft.SharePoint
 
         public SPContentTypeId(string id)
         {
-            _id = id.ToUpperInvariant();
+            _id = id.Length > 2 ? id.Substring(0, 2).ToLowerInvariant() + id.Substring(2).ToUpperInvariant() : id;
         }
 
         public bool IsChildOf(SPContentTypeId id)

@@ -18,15 +18,20 @@ namespace Microsoft.SharePoint
     public class SPList
     {
         internal readonly SPWeb Web;
-        internal readonly ListState State;
+        private readonly string _id;
 
         internal SPList(SPWeb web, ListState state)
         {
             Web = web;
-            State = state;
+            _id = state.Id;
         }
 
-        public Guid ID { get { return new Guid(State.Id); } }
+        internal ListState State
+        {
+            get { return Web.Site.State.Lists.First(l => l.Id == _id); }
+        }
+
+        public Guid ID { get { return new Guid(_id); } }
 
         public string Title { get { return State.Title; } }
 
@@ -264,9 +269,12 @@ namespace Microsoft.SharePoint
                 _list.AddItemState(State);
                 IsNew = false;
             }
-            else if (newVersion)
+            else
             {
-                State.Version++;
+                List<ItemState> items = _list.State.Items;
+                int index = items.FindIndex(i => i.Id == State.Id);
+                if (index >= 0) items[index] = State; else items.Add(State);
+                if (newVersion) State.Version++;
             }
             if (!_modifiedSet)
             {
@@ -279,7 +287,7 @@ namespace Microsoft.SharePoint
         public void Delete()
         {
             string prefix = Url + "/";
-            _list.State.Items.RemoveAll(i => i == State || (State.IsFolder && (i.FolderUrl + "/").StartsWith(prefix, StringComparison.OrdinalIgnoreCase)));
+            _list.State.Items.RemoveAll(i => i.Id == State.Id || (State.IsFolder && (i.FolderUrl + "/").StartsWith(prefix, StringComparison.OrdinalIgnoreCase)));
             _list.Web.Site.Save();
         }
 
@@ -304,7 +312,7 @@ namespace Microsoft.SharePoint
             SPListItem existing = target.ItemOfPath(path);
             if (existing != null)
             {
-                target.State.Items.Remove(existing.State);
+                target.State.Items.RemoveAll(i => i.Id == existing.ID);
             }
             target.AddItemState(copy);
             _list.Web.Site.Save();

@@ -15,21 +15,40 @@ namespace Microsoft.SharePoint
 
     public class SPSite : IDisposable
     {
-        internal SiteState State;
+        private readonly string _url;
+        private SiteState _state;
+        private DateTime _stamp;
         private SPWeb _rootWeb;
 
         public SPSite(string requestUrl)
         {
-            Uri uri = new Uri(requestUrl);
-            State = SiteState.Load(uri.GetLeftPart(UriPartial.Authority));
+            _url = new Uri(requestUrl).GetLeftPart(UriPartial.Authority);
+            _state = SiteState.Load(_url);
+            _stamp = System.IO.File.GetLastWriteTimeUtc(SiteState.FileOf(_url));
         }
 
         internal SPSite(SiteState state)
         {
-            State = state;
+            _url = state.Url;
+            _state = state;
+            _stamp = System.IO.File.GetLastWriteTimeUtc(SiteState.FileOf(_url));
         }
 
-        public string Url { get { return State.Url; } }
+        /// <summary>The site's state, read again when another instance or process has saved it since.</summary>
+        internal SiteState State
+        {
+            get
+            {
+                if (System.IO.File.GetLastWriteTimeUtc(SiteState.FileOf(_url)) != _stamp)
+                {
+                    _state = SiteState.Load(_url);
+                    _stamp = System.IO.File.GetLastWriteTimeUtc(SiteState.FileOf(_url));
+                }
+                return _state;
+            }
+        }
+
+        public string Url { get { return _url; } }
 
         public SPWeb RootWeb
         {
@@ -43,7 +62,8 @@ namespace Microsoft.SharePoint
 
         internal void Save()
         {
-            State.Save();
+            _state.Save();
+            _stamp = System.IO.File.GetLastWriteTimeUtc(SiteState.FileOf(_url));
         }
 
         public void Dispose()

@@ -18,10 +18,10 @@ namespace DVK.SP2007.Tests
         }
 
         /// <summary>An outbox item as the SendToDVK page leaves it, made through the page's mappers.</summary>
-        public static SPListItem OutboxItem(SPSite site)
+        public static SPListItem OutboxItem(SPSite site, string documentName = "report.txt")
         {
             SPWeb web = site.RootWeb;
-            SPListItem document = web.GetFolder("/Shared Documents").Files.Add("/Shared Documents/report.txt", Encoding.UTF8.GetBytes("hello"), true).Item;
+            SPListItem document = web.GetFolder("/Shared Documents").Files.Add("/Shared Documents/" + documentName, Encoding.UTF8.GetBytes("hello"), true).Item;
             SPList outbox = web.GetList("/DvkOutbox/Forms/AllItems.aspx");
             DigiDocFileData data = new DigiDocFileData { Filename = "report.txt", MimeType = "text/plain", Contents = Encoding.UTF8.GetBytes("hello"), Size = 5 };
             SPListItem item = outbox.RootFolder.Files.Add(InboxOutboxItemHelper.GetValidTargetUrl(web, outbox, "Report"),
