@@ -33,7 +33,6 @@ namespace Microsoft.SharePoint
 
     public class SPFeatureDefinition
     {
-        public string DisplayName { get; internal set; }
         public SPFeatureScope Scope { get; internal set; }
         public SPFeaturePropertyCollection Properties { get; } = new SPFeaturePropertyCollection();
     }

@@ -110,7 +110,6 @@ namespace Microsoft.SharePoint
         {
             SPFeatureDefinition definition = new SPFeatureDefinition
             {
-                DisplayName = Resolve((string)feature.Attribute("Title")),
                 Scope = (SPFeatureScope)Enum.Parse(typeof(SPFeatureScope), (string)feature.Attribute("Scope")),
             };
             foreach (XElement property in feature.Descendants(Ns + "Property"))

@@ -28,11 +28,6 @@ namespace Microsoft.Office.Server
                 return url == null ? null : new ServerContext(new SPSite(url));
             }
         }
-
-        public static ServerContext GetContext(SPSite site)
-        {
-            return new ServerContext(site);
-        }
     }
 }
 

@@ -39,17 +39,11 @@ namespace Microsoft.SharePoint
             State = state;
         }
 
-        public Guid Id { get { return string.IsNullOrEmpty(State.Id) ? Guid.Empty : new Guid(State.Id); } }
-
         public string InternalName { get { return State.Name; } }
-
-        public string StaticName { get { return State.Name; } }
 
         public string Title { get { return State.Title ?? State.Name; } }
 
         public string Group { get { return State.Group; } }
-
-        public string TypeAsString { get { return State.Type; } }
 
         public SPFieldType Type
         {
@@ -104,21 +98,6 @@ namespace Microsoft.SharePoint
             _fields = fields;
         }
 
-        public int Count { get { return _fields.Count; } }
-
-        public SPField this[string displayName]
-        {
-            get
-            {
-                FieldState field = _fields.FirstOrDefault(f => f.Title == displayName) ?? _fields.FirstOrDefault(f => f.Name == displayName);
-                if (field == null)
-                {
-                    throw new ArgumentException("Value does not fall within the expected range. Field: " + displayName);
-                }
-                return new SPField(field);
-            }
-        }
-
         public SPField GetFieldByInternalName(string strName)
         {
             FieldState field = _fields.FirstOrDefault(f => f.Name == strName);
@@ -149,7 +128,7 @@ namespace Microsoft.SharePoint
             _id = id.Length > 2 ? id.Substring(0, 2).ToLowerInvariant() + id.Substring(2).ToUpperInvariant() : id;
         }
 
-        public bool IsChildOf(SPContentTypeId id)
+        internal bool IsChildOf(SPContentTypeId id)
         {
             return _id.StartsWith(id._id, StringComparison.Ordinal);
         }
@@ -193,7 +172,6 @@ namespace Microsoft.SharePoint
 
         public string Name { get { return State.Name; } }
 
-        public string Group { get { return State.Group; } }
     }
 
     public class SPContentTypeCollection : IEnumerable
@@ -205,22 +183,11 @@ namespace Microsoft.SharePoint
             _contentTypes = contentTypes;
         }
 
-        public int Count { get { return _contentTypes.Count; } }
-
         public SPContentType this[SPContentTypeId id]
         {
             get
             {
                 ContentTypeState state = _contentTypes.FirstOrDefault(c => new SPContentTypeId(c.Id) == id);
-                return state == null ? null : new SPContentType(state);
-            }
-        }
-
-        public SPContentType this[string name]
-        {
-            get
-            {
-                ContentTypeState state = _contentTypes.FirstOrDefault(c => c.Name == name);
                 return state == null ? null : new SPContentType(state);
             }
         }

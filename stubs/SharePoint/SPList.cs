@@ -35,8 +35,6 @@ namespace Microsoft.SharePoint
 
         public string Title { get { return State.Title; } }
 
-        public SPWeb ParentWeb { get { return Web; } }
-
         public string DefaultViewUrl
         {
             get { return "/" + State.Url + (State.IsLibrary ? "/Forms/AllItems.aspx" : "/AllItems.aspx"); }
@@ -53,8 +51,6 @@ namespace Microsoft.SharePoint
         {
             get { return new SPListItemCollection(this, State.Items.Where(i => !i.IsFolder).Select(i => new SPListItem(this, i)).ToList()); }
         }
-
-        public int ItemCount { get { return State.Items.Count; } }
 
         public SPListItem GetItemById(int id)
         {
@@ -124,8 +120,6 @@ namespace Microsoft.SharePoint
 
         public SPListItem this[int index] { get { return _items[index]; } }
 
-        public SPList List { get { return _list; } }
-
         /// <summary>A new item of the list; it is stored on its first Update.</summary>
         public SPListItem Add()
         {
@@ -184,11 +178,6 @@ namespace Microsoft.SharePoint
         public SPFile File
         {
             get { return State.IsFolder || State.Content == null ? null : new SPFile(this); }
-        }
-
-        public SPFolder Folder
-        {
-            get { return State.IsFolder ? new SPFolder(_list, Url) : null; }
         }
 
         public SPContentType ContentType
@@ -253,11 +242,6 @@ namespace Microsoft.SharePoint
         }
 
         public void UpdateOverwriteVersion()
-        {
-            Store(false);
-        }
-
-        public void SystemUpdate()
         {
             Store(false);
         }
@@ -338,10 +322,6 @@ namespace Microsoft.SharePoint
 
         public string UIVersionLabel { get { return _item.State.Version + ".0"; } }
 
-        public long Length { get { return OpenBinary().Length; } }
-
-        public DateTime TimeCreated { get { return (DateTime)_item["Created"]; } }
-
         public SPUser Author
         {
             get
@@ -385,8 +365,6 @@ namespace Microsoft.SharePoint
 
         public Guid ContainingDocumentLibrary { get { return _list.ID; } }
 
-        public Guid ParentListId { get { return _list.ID; } }
-
         public SPFolderCollection SubFolders { get { return new SPFolderCollection(_list, _path); } }
 
         public SPFileCollection Files { get { return new SPFileCollection(_list, _path); } }
@@ -412,8 +390,6 @@ namespace Microsoft.SharePoint
         {
             get { return _list.State.Items.Where(i => i.IsFolder && string.Equals(i.FolderUrl, _path, StringComparison.OrdinalIgnoreCase)); }
         }
-
-        public int Count { get { return Folders.Count(); } }
 
         public SPFolder Add(string strUrl)
         {

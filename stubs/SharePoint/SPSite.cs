@@ -84,8 +84,6 @@ namespace Microsoft.SharePoint
 
         public string Url { get { return _site.Url; } }
 
-        public string ServerRelativeUrl { get { return "/"; } }
-
         public bool AllowUnsafeUpdates { get; set; }
 
         public SPListCollection Lists
@@ -201,7 +199,7 @@ namespace Microsoft.SharePoint
         }
     }
 
-    public class SPListCollection : IEnumerable<SPList>
+    public class SPListCollection
     {
         private readonly SPWeb _web;
 
@@ -222,31 +220,6 @@ namespace Microsoft.SharePoint
                 return new SPList(_web, state);
             }
         }
-
-        public SPList this[string title]
-        {
-            get
-            {
-                ListState state = _web.Site.State.Lists.FirstOrDefault(l => l.Title == title);
-                if (state == null)
-                {
-                    throw new ArgumentException("List does not exist: " + title);
-                }
-                return new SPList(_web, state);
-            }
-        }
-
-        public int Count { get { return _web.Site.State.Lists.Count; } }
-
-        public IEnumerator<SPList> GetEnumerator()
-        {
-            return _web.Site.State.Lists.Select(l => new SPList(_web, l)).ToList().GetEnumerator();
-        }
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
     }
 
     public class SPUser
@@ -261,7 +234,6 @@ namespace Microsoft.SharePoint
         public int ID { get { return _item.ID; } }
         public string LoginName { get { return _item["Name"] as string; } }
         public string Name { get { return _item["Title"] as string; } }
-        public string Email { get { return _item["EMail"] as string; } }
 
         public override string ToString()
         {

@@ -24,11 +24,6 @@ namespace Microsoft.SharePoint.Utilities
 
         public static bool Redirect(string url, SPRedirectFlags flags, HttpContext context)
         {
-            string source = context.Request.QueryString["Source"];
-            if ((flags & SPRedirectFlags.UseSource) != 0 && !string.IsNullOrEmpty(source))
-            {
-                url = source;
-            }
             context.Response.Redirect(url, false);
             context.ApplicationInstance.CompleteRequest();
             return true;
@@ -40,11 +35,6 @@ namespace Microsoft.SharePoint.Utilities
         public static string HtmlEncode(string keyOrValueToEncode)
         {
             return HttpUtility.HtmlEncode(keyOrValueToEncode);
-        }
-
-        public static string UrlEncode(string urlToEncode)
-        {
-            return HttpUtility.UrlEncode(urlToEncode);
         }
     }
 

@@ -39,7 +39,6 @@ namespace Microsoft.SharePoint.WebControls
     {
         public string LabelText { get; set; }
         public string ExampleText { get; set; }
-        public string LabelAssociatedControlId { get; set; }
 
         [PersistenceMode(PersistenceMode.InnerProperty)]
         [TemplateInstance(TemplateInstance.Single)]
@@ -76,9 +75,7 @@ namespace Microsoft.SharePoint.WebControls
     {
         public string Key { get; set; }
         public string DisplayText { get; set; }
-        public string Description { get; set; }
         public bool IsResolved { get; set; }
-        public Hashtable EntityData { get; } = new Hashtable();
     }
 
     /// <summary>
@@ -90,8 +87,6 @@ namespace Microsoft.SharePoint.WebControls
         private ArrayList _entities = new ArrayList();
 
         public bool MultiSelect { get; set; }
-        public bool AllowEmpty { get; set; } = true;
-        public string SelectionSet { get; set; }
 
         public string CommaSeparatedAccounts
         {

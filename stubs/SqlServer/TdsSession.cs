@@ -332,11 +332,9 @@ namespace SqlServerStandIn
         public NpgsqlParameter Parameter(string name)
         {
             byte type = _data[_offset];
-            NpgsqlDbType dbType = type == 0x26 ? NpgsqlDbType.Bigint : type == 0x68 ? NpgsqlDbType.Boolean : type == 0x6D ? NpgsqlDbType.Double
-                : type == 0x6F || type == 0x2A ? NpgsqlDbType.Timestamp : NpgsqlDbType.Text;
             object value = TypedValue();
-            if (type == 0x26 && value != null && !(value is long)) dbType = NpgsqlDbType.Integer;
-            if (type == 0x26 && value == null) dbType = NpgsqlDbType.Integer;
+            NpgsqlDbType dbType = type == 0x26 ? (value is long ? NpgsqlDbType.Bigint : NpgsqlDbType.Integer)
+                : type == 0x6F ? NpgsqlDbType.Timestamp : NpgsqlDbType.Text;
             return new NpgsqlParameter(name, dbType) { Value = value ?? DBNull.Value };
         }
 
@@ -359,69 +357,38 @@ namespace SqlServerStandIn
                         default: return BitConverter.ToInt64(b, 0);
                     }
                 }
-                case 0x68: // BITN
-                {
-                    Byte();
-                    int length = Byte();
-                    return length == 0 ? (object)null : Bytes(1)[0] != 0;
-                }
-                case 0x6D: // FLTN
-                {
-                    Byte();
-                    int length = Byte();
-                    byte[] b = Bytes(length);
-                    return length == 0 ? (object)null : length == 4 ? BitConverter.ToSingle(b, 0) : BitConverter.ToDouble(b, 0);
-                }
                 case 0x6F: // DATETIMN
                 {
                     Byte();
                     int length = Byte();
                     if (length == 0) return null;
                     byte[] b = Bytes(length);
-                    if (length == 4)
-                    {
-                        return new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(b, 0)).AddMinutes(BitConverter.ToUInt16(b, 2));
-                    }
                     return Tokens.FromDateTime(BitConverter.ToInt32(b, 0), BitConverter.ToUInt32(b, 4));
                 }
-                case 0x2A: // DATETIME2N
-                {
-                    int scale = Byte();
-                    int length = Byte();
-                    if (length == 0) return null;
-                    byte[] b = Bytes(length);
-                    long time = 0;
-                    for (int i = length - 4; i >= 0; i--) time = (time << 8) | b[i];
-                    int days = b[length - 3] | (b[length - 2] << 8) | (b[length - 1] << 16);
-                    return new DateTime(1, 1, 1).AddDays(days).AddTicks(time * (long)Math.Pow(10, 7 - scale));
-                }
                 case 0xE7: // NVARCHAR
-                case 0xA7: // VARCHAR
                 {
                     int max = UShort();
                     Bytes(5);
-                    Encoding encoding = type == 0xE7 ? Encoding.Unicode : Encoding.GetEncoding(1252);
                     if (max == 0xFFFF)
                     {
-                        return Plp(encoding);
+                        return Plp();
                     }
                     int length = UShort();
-                    return length == 0xFFFF ? null : encoding.GetString(Bytes(length));
+                    return length == 0xFFFF ? null : Encoding.Unicode.GetString(Bytes(length));
                 }
                 case 0x63: // NTEXT
-                case 0x23: // TEXT
                 {
                     Int();
                     Bytes(5);
                     int length = Int();
-                    return length == -1 ? null : (type == 0x63 ? Encoding.Unicode : Encoding.GetEncoding(1252)).GetString(Bytes(length));
+                    return length == -1 ? null : Encoding.Unicode.GetString(Bytes(length));
                 }
                 default:
                     throw new NotSupportedException("Unsupported parameter type 0x" + type.ToString("X2"));
             }
         }
 
-        private string Plp(Encoding encoding)
+        private string Plp()
         {
             ulong total = BitConverter.ToUInt64(Bytes(8), 0);
             if (total == ulong.MaxValue) return null;
@@ -432,7 +399,7 @@ namespace SqlServerStandIn
                 if (chunk == 0) break;
                 data.Write(Bytes(chunk), 0, chunk);
             }
-            return encoding.GetString(data.ToArray());
+            return Encoding.Unicode.GetString(data.ToArray());
         }
     }
 
@@ -507,7 +474,7 @@ namespace SqlServerStandIn
             return new DateTime(1900, 1, 1).AddDays(days).AddTicks((long)Math.Round(ticks * 10000000.0 / 300));
         }
 
-        private enum Kind { Int, Long, Bit, Float, DateTime, Text }
+        private enum Kind { Int, DateTime, Text }
 
         /// <summary>Writes the reader's rows as COLMETADATA and ROW tokens; returns the row count.</summary>
         public long ResultSet(NpgsqlDataReader reader)
@@ -519,9 +486,6 @@ namespace SqlServerStandIn
             {
                 Type type = reader.GetFieldType(i);
                 kinds[i] = type == typeof(int) || type == typeof(short) ? Kind.Int
-                    : type == typeof(long) ? Kind.Long
-                    : type == typeof(bool) ? Kind.Bit
-                    : type == typeof(double) || type == typeof(float) || type == typeof(decimal) ? Kind.Float
                     : type == typeof(DateTime) ? Kind.DateTime
                     : Kind.Text;
                 Write(new byte[4]);
@@ -529,9 +493,6 @@ namespace SqlServerStandIn
                 switch (kinds[i])
                 {
                     case Kind.Int: WriteByte(0x26); WriteByte(4); break;
-                    case Kind.Long: WriteByte(0x26); WriteByte(8); break;
-                    case Kind.Bit: WriteByte(0x68); WriteByte(1); break;
-                    case Kind.Float: WriteByte(0x6D); WriteByte(8); break;
                     case Kind.DateTime: WriteByte(0x6F); WriteByte(8); break;
                     default: WriteByte(0xE7); WriteUShort(0xFFFF); Write(new byte[] { 0x09, 0x04, 0xD0, 0x00, 0x34 }); break;
                 }
@@ -549,15 +510,6 @@ namespace SqlServerStandIn
                     {
                         case Kind.Int:
                             if (isNull) WriteByte(0); else { WriteByte(4); Write(BitConverter.GetBytes(Convert.ToInt32(reader.GetValue(i)))); }
-                            break;
-                        case Kind.Long:
-                            if (isNull) WriteByte(0); else { WriteByte(8); Write(BitConverter.GetBytes(reader.GetInt64(i))); }
-                            break;
-                        case Kind.Bit:
-                            if (isNull) WriteByte(0); else { WriteByte(1); WriteByte(reader.GetBoolean(i) ? 1 : 0); }
-                            break;
-                        case Kind.Float:
-                            if (isNull) WriteByte(0); else { WriteByte(8); Write(BitConverter.GetBytes(Convert.ToDouble(reader.GetValue(i)))); }
                             break;
                         case Kind.DateTime:
                             if (isNull) { WriteByte(0); break; }
