@@ -13,15 +13,13 @@ namespace Microsoft.SharePoint
         public string ViewFields { get; set; }
         public string ViewAttributes { get; set; }
         public uint RowLimit { get; set; }
-        public SPFolder Folder { get; set; }
 
         internal List<SPListItem> Run(SPList list)
         {
             XElement query = XElement.Parse("<Query>" + (Query ?? string.Empty) + "</Query>");
             bool recursive = (ViewAttributes ?? string.Empty).Contains("Recursive");
-            string folder = Folder == null ? list.State.Url : Folder.Url;
             IEnumerable<SPListItem> items = list.State.Items
-                .Where(i => recursive ? !i.IsFolder : string.Equals(i.FolderUrl, folder, StringComparison.OrdinalIgnoreCase))
+                .Where(i => recursive ? !i.IsFolder : string.Equals(i.FolderUrl, list.State.Url, StringComparison.OrdinalIgnoreCase))
                 .Select(i => new SPListItem(list, i));
 
             XElement where = query.Element("Where");

@@ -8,9 +8,6 @@ namespace Microsoft.SharePoint.Utilities
     {
         Default = 0,
         CheckUrl = 1,
-        Trusted = 2,
-        RelativeToLayoutsPage = 4,
-        UseSource = 8,
         RedirectToPostBackUrl = 16,
     }
 

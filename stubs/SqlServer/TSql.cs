@@ -10,7 +10,7 @@ namespace SqlServerStandIn
 {
     public static class TSql
     {
-        private static readonly Regex StatementStart = new Regex(@"(?:\r?\n\s*\r?\n|;)\s*(?=(?:SELECT|INSERT|UPDATE|DELETE|DECLARE)\b)", RegexOptions.IgnoreCase);
+        private static readonly Regex StatementStart = new Regex(@"(?:\r?\n\s*\r?\n|;)\s*(?=(?:SELECT|INSERT|UPDATE|DELETE)\b)", RegexOptions.IgnoreCase);
         private static readonly Regex Top = new Regex(@"^\s*SELECT\s+TOP\s*\(?\s*(\d+)\s*\)?", RegexOptions.IgnoreCase);
 
         public static IEnumerable<string> Rewrite(string batch)
