@@ -85,7 +85,7 @@ namespace DVK.SP2007.Example
 
         private static void SetFields(SPListItem item, Dictionary<string, string> fields)
         {
-            if (fields.Count == 0 && !item.IsNew)
+            if (fields.Count == 0)
             {
                 return;
             }

@@ -106,13 +106,16 @@ namespace Microsoft.SharePoint.Administration
         public string Title { get; set; }
         public SPSchedule Schedule { get; set; }
         public Hashtable Properties { get; private set; }
-        public SPWebApplication WebApplication { get; internal set; }
+        internal SPWebApplication WebApplication { get; set; }
 
-        /// <summary>Registers the job in its web application, replacing one of the same name.</summary>
+        /// <summary>Registers the job in its web application; like SharePoint, refuses a second job of the same name.</summary>
         public virtual void Update()
         {
             SiteState site = WebApplication.Site.State;
-            site.Jobs.RemoveAll(j => j.Name == Name);
+            if (site.Jobs.Any(j => j.Name == Name))
+            {
+                throw new SPException("A job definition named '" + Name + "' already exists in the web application.");
+            }
             JobState state = new JobState
             {
                 Type = GetType().FullName + ", " + GetType().Assembly.GetName().Name,

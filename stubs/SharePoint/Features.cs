@@ -39,13 +39,13 @@ namespace Microsoft.SharePoint
 
     public class SPFeatureProperty
     {
-        public SPFeatureProperty(string name, string value)
+        internal SPFeatureProperty(string name, string value)
         {
             Name = name;
             Value = value;
         }
 
-        public string Name { get; set; }
+        internal string Name { get; set; }
         public string Value { get; set; }
     }
 
@@ -62,11 +62,9 @@ namespace Microsoft.SharePoint
             }
         }
 
-        public void Add(SPFeatureProperty property)
+        internal void Add(SPFeatureProperty property)
         {
             _properties[property.Name] = property;
         }
-
-        public int Count { get { return _properties.Count; } }
     }
 }

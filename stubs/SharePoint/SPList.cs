@@ -33,8 +33,6 @@ namespace Microsoft.SharePoint
 
         public Guid ID { get { return new Guid(_id); } }
 
-        public string Title { get { return State.Title; } }
-
         public string DefaultViewUrl
         {
             get { return "/" + State.Url + (State.IsLibrary ? "/Forms/AllItems.aspx" : "/AllItems.aspx"); }
@@ -136,7 +134,7 @@ namespace Microsoft.SharePoint
     {
         private readonly SPList _list;
         internal readonly ItemState State;
-        public bool IsNew { get; internal set; }
+        internal bool IsNew { get; set; }
         private bool _modifiedSet;
 
         internal SPListItem(SPList list, ItemState state)
@@ -311,10 +309,6 @@ namespace Microsoft.SharePoint
         {
             _item = item;
         }
-
-        public string Name { get { return _item.Name; } }
-
-        public string Url { get { return _item.Url; } }
 
         public string ServerRelativeUrl { get { return "/" + _item.Url; } }
 

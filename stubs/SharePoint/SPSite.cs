@@ -101,7 +101,7 @@ namespace Microsoft.SharePoint
             get { return EnsureUser(SPContext.CurrentLoginName); }
         }
 
-        public SPList UserInfoList
+        internal SPList UserInfoList
         {
             get { return GetList("/_catalogs/users/simple.aspx"); }
         }
@@ -233,7 +233,7 @@ namespace Microsoft.SharePoint
 
         public int ID { get { return _item.ID; } }
         public string LoginName { get { return _item["Name"] as string; } }
-        public string Name { get { return _item["Title"] as string; } }
+        internal string Name { get { return _item["Title"] as string; } }
 
         public override string ToString()
         {
@@ -272,7 +272,7 @@ namespace Microsoft.SharePoint
             }
         }
 
-        public SPSite Site { get { return _site; } }
+        internal SPSite Site { get { return _site; } }
 
         public SPWeb Web { get { return _site.RootWeb; } }
 

@@ -67,15 +67,12 @@ namespace Microsoft.SharePoint.WebControls
 
     public class InputFormTextBox : TextBox
     {
-        public string Title { get; set; }
-        public bool RichText { get; set; }
     }
 
     public class PickerEntity
     {
         public string Key { get; set; }
-        public string DisplayText { get; set; }
-        public bool IsResolved { get; set; }
+        internal bool IsResolved { get; set; }
     }
 
     /// <summary>
@@ -86,15 +83,13 @@ namespace Microsoft.SharePoint.WebControls
     {
         private ArrayList _entities = new ArrayList();
 
-        public bool MultiSelect { get; set; }
-
-        public string CommaSeparatedAccounts
+        internal string CommaSeparatedAccounts
         {
             get { return (string)ViewState["Accounts"] ?? string.Empty; }
             set { ViewState["Accounts"] = value; _entities = null; }
         }
 
-        public ArrayList Entities
+        internal ArrayList Entities
         {
             get
             {
@@ -102,7 +97,7 @@ namespace Microsoft.SharePoint.WebControls
                 {
                     _entities = new ArrayList(CommaSeparatedAccounts
                         .Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries)
-                        .Select(a => Resolve(new PickerEntity { Key = a.Trim(), DisplayText = a.Trim() }))
+                        .Select(a => Resolve(new PickerEntity { Key = a.Trim() }))
                         .ToArray());
                 }
                 return _entities;
@@ -144,7 +139,6 @@ namespace Microsoft.SharePoint.WebControls
                     || string.Equals(user["Title"] as string, entity.Key, StringComparison.OrdinalIgnoreCase))
                 {
                     entity.Key = login;
-                    entity.DisplayText = user["Title"] as string;
                     entity.IsResolved = true;
                 }
             }

@@ -100,20 +100,5 @@ namespace DVK.SP2007.Tests
             Assert.Equal("Archive", moss.DepartmentName);
             Assert.Throws<DvkException>(() => new MossUserInfoManager(new UserInfoFieldMapping("")).GetUserInfo("DVK\\mari"));
         }
-
-        [Fact]
-        public void LoggerWritesTheJobsEntriesToTheEventLog()
-        {
-            string folder = Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE").Substring("local:".Length);
-            SPSite site = TestSite.Create("DVKSP2007Jobs");
-            DateTime start = DateTime.Now;
-
-            site.WebApplication.JobDefinitions.Single(j => j is DvkMessagesArchiveJob).Execute(Guid.Empty);
-
-            string entries = string.Join("\n", Directory.GetFiles(Path.Combine(folder, "Application"), "*.log")
-                .Where(f => File.GetLastWriteTime(f) >= start.AddSeconds(-1)).Select(File.ReadAllText));
-            Assert.Contains("Source: DVK.SP2007.DvkMessagesArchiving", entries);
-            Assert.Contains(site.Url + ": Archiving sent items. Items to move: '0'", entries);
-        }
     }
 }

@@ -148,6 +148,7 @@ namespace DVK.SP2007.Tests
         [Fact]
         public void UnreadableIncomingMessagesAreLoggedAndSendingGoesOn()
         {
+            DateTime start = DateTime.Now;
             UkDatabase.Clear();
             SPSite site = TestSite.Create("DVKSP2007Jobs");
             AddIncoming(IncomingData(false), "Broken");
@@ -158,7 +159,7 @@ namespace DVK.SP2007.Tests
             SPWeb web = new SPSite(site.Url).RootWeb;
             Assert.Equal(0, web.GetList("/DvkInbox/Forms/AllItems.aspx").Items.Count);
             Assert.Equal(false, web.GetList("/DvkOutbox/Forms/AllItems.aspx").GetItemById(outboxItem)["ToBeProcessed"]);
-            Assert.Contains(EventLogText(), e => e.Contains("ReceiveDocumentFailed : " + site.Url + ": Failed to get incoming messages"));
+            Assert.Contains(EventLogText(start), e => e.Contains("ReceiveDocumentFailed : " + site.Url + ": Failed to get incoming messages"));
         }
 
         [Fact]
@@ -188,6 +189,7 @@ namespace DVK.SP2007.Tests
         [Fact]
         public void JobsWithoutConnectionStringLogTheErrorAndEnd()
         {
+            DateTime start = DateTime.Now;
             SPSite site = TestSite.Create("DVKSP2007Jobs");
             SPListItem setting = site.RootWeb.GetList("/Lists/DvkSettings/AllItems.aspx").Items.Cast<SPListItem>()
                 .Single(i => (string)i["DvkSettingId"] == "DvkUKDatabaseConnectionString");
@@ -195,13 +197,14 @@ namespace DVK.SP2007.Tests
 
             Run<SendReceiveJob>(site);
 
-            Assert.Contains(EventLogText(), e => e.Contains("ConnectionStringIsNotConfigured : " + site.Url + ": ConnectionString is null."));
+            Assert.Contains(EventLogText(start), e => e.Contains("ConnectionStringIsNotConfigured : " + site.Url + ": ConnectionString is null."));
         }
 
-        public static List<string> EventLogText()
+        /// <summary>The event log entries written since the given time.</summary>
+        public static List<string> EventLogText(DateTime since)
         {
             string folder = Path.Combine(Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE").Substring("local:".Length), "Application");
-            return Directory.GetFiles(folder, "*.log").Select(File.ReadAllText).ToList();
+            return Directory.GetFiles(folder, "*.log").Where(f => File.GetLastWriteTime(f) >= since).Select(File.ReadAllText).ToList();
         }
     }
 }

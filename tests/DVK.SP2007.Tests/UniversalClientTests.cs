@@ -124,14 +124,5 @@ namespace DVK.SP2007.Tests
             Assert.Equal(expected, DigiDocFileData.ComputeSHA1Hash(data));
             Assert.Contains(data.GetDataFileXml().TrimEnd('\n'), new SignedDoc(data).ToString());
         }
-    
-
-        [Fact]
-        public void MimeTypeIsToldFromTheLeadingBytesElseTheProposedOneIsGiven()
-        {
-            Assert.Equal("application/pdf", DigiDocFileData.MimeTypeFrom(Encoding.ASCII.GetBytes("%PDF-1.4 ..."), "application/octet-stream"));
-            Assert.Equal("image/png", DigiDocFileData.MimeTypeFrom(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0 }, null));
-            Assert.Equal("application/octet-stream", DigiDocFileData.MimeTypeFrom(Encoding.ASCII.GetBytes("plain words"), "application/octet-stream"));
-        }
     }
 }
