@@ -45,8 +45,8 @@ namespace Microsoft.SharePoint
             }
             state.ContentTypes.Add(new ContentTypeState { Id = "0x01", Name = "Item", Group = "List Content Types", FieldNames = { "Title" } });
             state.ContentTypes.Add(new ContentTypeState { Id = "0x0101", Name = "Document", Group = "Document Content Types", FieldNames = { "Title" } });
-            AddList(state, "Shared Documents", "Shared Documents", true);
-            ListState users = AddList(state, "User Information List", "_catalogs/users", false);
+            AddList(state, "Shared Documents", true);
+            ListState users = AddList(state, "_catalogs/users", false);
             foreach (string column in UserInfoColumns.Skip(2))
             {
                 users.Fields.Add(new FieldState { Name = column, Type = "Text", Title = column });
@@ -56,9 +56,9 @@ namespace Microsoft.SharePoint
             return new SPSite(state);
         }
 
-        private static ListState AddList(SiteState site, string title, string url, bool isLibrary)
+        private static ListState AddList(SiteState site, string url, bool isLibrary)
         {
-            ListState list = new ListState { Id = Guid.NewGuid().ToString(), Title = title, Url = url, IsLibrary = isLibrary };
+            ListState list = new ListState { Id = Guid.NewGuid().ToString(), Url = url, IsLibrary = isLibrary };
             foreach (string name in new[] { "Title", "Created", "Modified", "Author", "Editor" })
             {
                 list.Fields.Add(Copy(site.Fields.First(f => f.Name == name)));
@@ -192,7 +192,7 @@ namespace Microsoft.SharePoint
                 string url = (string)instance.Attribute("Url");
                 if (state.Lists.All(l => l.Url != url))
                 {
-                    AddList(state, Resolve((string)instance.Attribute("Title")), url, (string)instance.Attribute("TemplateType") == "101");
+                    AddList(state, url, (string)instance.Attribute("TemplateType") == "101");
                 }
             }
             foreach (XElement binding in elements.Elements(Ns + "ContentTypeBinding"))
