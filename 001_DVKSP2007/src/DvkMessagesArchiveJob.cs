@@ -109,7 +109,7 @@ namespace DVK.SP2007
 
         private void ArchiveSent(SPWeb web, SPFolder targetFolder, DateTime? lessThanDate)
         {
-            var outboundMessages = web.GetListFromUrl("/DvkOutbox/Forms/AllItems.aspx");
+            var outboundMessages = web.GetListFromUrl(web.Url + "/DvkOutbox/Forms/AllItems.aspx");
             var outboundMessagesQuery = new SPQuery();
             // At most 500 items are moved per run; older items beyond that wait for later runs.
             outboundMessagesQuery.RowLimit = 500;
@@ -135,7 +135,7 @@ namespace DVK.SP2007
 
         private void ArchiveReceived(SPWeb web, SPFolder targetFolder, DateTime? lessThanDate)
         {
-            var inboundMessages = web.GetListFromUrl("/DvkInbox/Forms/AllItems.aspx");
+            var inboundMessages = web.GetListFromUrl(web.Url + "/DvkInbox/Forms/AllItems.aspx");
             var inboundMessagesQuery = new SPQuery();
             // At most 500 items per run, as for sent items.
             inboundMessagesQuery.RowLimit = 500;

@@ -21,7 +21,7 @@ namespace DVK.SP2007
         public DvkSettingsRepository(SPWeb web)
         {
             // Resolves the list by URL relative to the given web.
-            _settingsList = web.GetList("/Lists/DvkSettings/AllItems.aspx");
+            _settingsList = web.GetList(web.Url + "/Lists/DvkSettings/AllItems.aspx");
         }
 
         /// <summary>

@@ -74,11 +74,12 @@ namespace DVK.SP2007
 
         public static string CutTargetUrl(string targetUrl, int index)
         {
-            int overflow = targetUrl.Length - 256;
+            int overflow = targetUrl.Length - 255;
+            int fileNameOverflow = targetUrl.Substring(targetUrl.LastIndexOf('/') + 1).Length - 127;
 
-            if(overflow <= 0)
+            if(overflow < fileNameOverflow)
             {
-                overflow = targetUrl.Substring(targetUrl.LastIndexOf('/') + 1).Length - 128;
+                overflow = fileNameOverflow;
             }
 
             int cutpoint = targetUrl.LastIndexOf('/');

@@ -16,7 +16,7 @@ namespace DVK.SP2007
         /// <param name="web"></param>
         public static SPFolder AddOrGetMonthlyFolder(SPWeb web)
         {
-            SPList inboxList = web.GetListFromUrl("/DvkArchive/Forms/AllItems.aspx");
+            SPList inboxList = web.GetListFromUrl(web.Url + "/DvkArchive/Forms/AllItems.aspx");
 
             // Folder names are month then four-digit year, e.g. March 2024 gives "032024", and use
             // the server's local time.
@@ -47,8 +47,8 @@ namespace DVK.SP2007
             // The item ID goes between name and extension so archived copies of same-named files
             // never collide, e.g. "report.pdf" with ID 42 becomes "report_42.pdf" inside the month
             // folder.
-            string targetUrl = string.Format("{0}{1}/{2}_{3}{4}",
-                                              web.Url, targetFolder.ServerRelativeUrl, archivableFileName, itemToArchive.ID, archivableFileExtension);
+            string targetUrl = string.Format("{0}/{1}/{2}_{3}{4}",
+                                              web.Url, targetFolder.Url, archivableFileName, itemToArchive.ID, archivableFileExtension);
 
             try
             {

@@ -20,7 +20,7 @@ namespace DVK.SP2007
 
         public SPList GetMetadataMappingList()
         {            
-            return _web.GetListFromUrl("/Lists/DvkMetadataMapping/AllItems.aspx");
+            return _web.GetListFromUrl(_web.Url + "/Lists/DvkMetadataMapping/AllItems.aspx");
         }
 
         public List<DvkMapping> GetMapping(DvkMappingLevel.DvkMappingLevelChoices mappingLevel, string identifier, 
@@ -56,9 +56,10 @@ namespace DVK.SP2007
             // throws. The query only returns items with one of those two values, so that happens
             // only if the stored text differs from the enum's ToString().
             string jsonText = mappingItem["DvkMetadataMapping"] as string;
+            // An item with an empty mapping field maps nothing.
+            if (string.IsNullOrEmpty(jsonText))
+                return new List<DvkMapping>();
             JavaScriptSerializer ser = new JavaScriptSerializer();
-            // A null or empty field reaches the serializer as it is; its result is returned
-            // without a null check.
             return ser.Deserialize<List<DvkMapping>>(jsonText);
         }
 

@@ -15,7 +15,7 @@ namespace DVK.SP2007
 
         public SPListItem FindRecipient(string organisationCode, string personCode)
         {
-            SPList list = _web.GetListFromUrl("/Lists/DvkOrganisationRecipients/AllItems.aspx");
+            SPList list = _web.GetListFromUrl(_web.Url + "/Lists/DvkOrganisationRecipients/AllItems.aspx");
             SPQuery query = new SPQuery();
             query.RowLimit = 1;
             // Both codes are XML-escaped before being put into the CAML text, so characters such
@@ -42,7 +42,7 @@ namespace DVK.SP2007
         /// </summary>
         public SPListItemCollection GetOrganisationRecipients(string organisationCode)
         {
-            SPList list = _web.GetListFromUrl("/Lists/DvkOrganisationRecipients/AllItems.aspx");
+            SPList list = _web.GetListFromUrl(_web.Url + "/Lists/DvkOrganisationRecipients/AllItems.aspx");
             SPQuery query = new SPQuery();
             // Only the first 100 recipients of the organisation are returned. Any beyond that are
             // not included.
@@ -65,21 +65,25 @@ namespace DVK.SP2007
                 throw new DvkException(string.Format("Recipient with personal code: {0} and organisation code: {1} already exists.", personCode, organisationCode));
             }
 
-            // The insert runs with elevated rights, so callers without write access to the list
-            // can still add recipients.
+            // The insert runs with elevated rights, through a web opened inside the delegate, so
+            // callers without write access to the list can still add recipients.
             SPSecurity.RunWithElevatedPrivileges(delegate()
             {
-                SPList orgList = _web.GetListFromUrl("/Lists/DvkOrganisationRecipients/AllItems.aspx");
-                SPListItem newItem = orgList.Items.Add();
-                newItem["RecipientPersonCode"] = personCode;
-                newItem["RecipientOrganisationCode"] = organisationCode;
-                newItem["FirstName"] = firstName;
-                newItem["SurName"] = surName;
-                newItem["Email"] = email;
-                newItem["JobTitle"] = jobTitle;
-                newItem["Department"] = department;
-                newItem["WorkPhone"] = workPhone;
-                newItem.Update();
+                using (SPSite elevatedSite = new SPSite(_web.Url))
+                using (SPWeb elevatedWeb = elevatedSite.OpenWeb())
+                {
+                    SPList orgList = elevatedWeb.GetListFromUrl(elevatedWeb.Url + "/Lists/DvkOrganisationRecipients/AllItems.aspx");
+                    SPListItem newItem = orgList.Items.Add();
+                    newItem["RecipientPersonCode"] = personCode;
+                    newItem["RecipientOrganisationCode"] = organisationCode;
+                    newItem["FirstName"] = firstName;
+                    newItem["SurName"] = surName;
+                    newItem["Email"] = email;
+                    newItem["JobTitle"] = jobTitle;
+                    newItem["Department"] = department;
+                    newItem["WorkPhone"] = workPhone;
+                    newItem.Update();
+                }
             });
 
 

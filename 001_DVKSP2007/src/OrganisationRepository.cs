@@ -42,8 +42,8 @@ namespace DVK.SP2007
 
             foreach (SPListItem item in organs)
             {
-                // The direct cast throws if DvkCapable is empty on any organisation item.
-                var dvkcapable = (bool)item[Fields.DvkCapable.Name];
+                // An organisation whose DvkCapable is empty counts as not capable.
+                var dvkcapable = item[Fields.DvkCapable.Name] as bool? == true;
 
                 if (dvkcapable)
                 {
@@ -80,9 +80,8 @@ namespace DVK.SP2007
 
             if (organizations == null)
             {
-                // The list is located by its fixed server-relative URL, so it must exist at that
-                // path on this web.
-                SPList list = _web.GetListFromUrl("/Lists/DvkOrganisations/AllItems.aspx");
+                // The list is located under this web's URL, so it must exist on this web.
+                SPList list = _web.GetListFromUrl(_web.Url + "/Lists/DvkOrganisations/AllItems.aspx");
                 organizations = list.Items;
 
                 // The item collection is cached for the same 15 minutes as the capable list, so

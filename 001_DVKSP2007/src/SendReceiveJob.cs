@@ -45,7 +45,7 @@ namespace DVK.SP2007
         ///  Constructor used to create a job instance for service application.
         /// </remarks>
         public SendReceiveJob(string jobName, SPWebApplication webApplication)
-            : base(jobName, webApplication, null, SPJobLockType.ContentDatabase)
+            : base(jobName, webApplication, null, SPJobLockType.Job)
         {
         }
 
@@ -124,7 +124,7 @@ namespace DVK.SP2007
         private void ReceiveDocuments(SPWeb web, string connectionstring)
         {
             _logger.LogInformative("{0}:ReceiveDocuments started", web.Url);
-            var inboxList = web.GetListFromUrl("/DvkInbox/Forms/AllItems.aspx");
+            var inboxList = web.GetListFromUrl(web.Url + "/DvkInbox/Forms/AllItems.aspx");
             // The inbox's content type that best matches this id is used, so inboxes with a child
             // of that type also work.
             var contentTypeId = inboxList.ContentTypes.BestMatch(new SPContentTypeId("0x010100155266E136E64E96882E778E4F5549B1"));
@@ -204,7 +204,7 @@ namespace DVK.SP2007
         private void SendDocuments(SPWeb web, string connectionstring)
         {
             _logger.LogInformative("{0}: SendDocuments started.", web.Url);
-            var sentList = web.GetListFromUrl("/DvkOutbox/Forms/AllItems.aspx");
+            var sentList = web.GetListFromUrl(web.Url + "/DvkOutbox/Forms/AllItems.aspx");
             var query = new SPQuery();
 
             // At most 100 outbox items are sent per run; the rest wait for later runs.
@@ -263,7 +263,7 @@ namespace DVK.SP2007
         private void UpdateSentDocuments(SPWeb web, string connectionString)
         {
             _logger.LogInformative("{0}: UpdateSentDocuments started.", web.Url);
-            var sentList = web.GetListFromUrl("/DvkOutbox/Forms/AllItems.aspx");
+            var sentList = web.GetListFromUrl(web.Url + "/DvkOutbox/Forms/AllItems.aspx");
             var query = new SPQuery();
 
             // At most 100 items have their status checked per run.

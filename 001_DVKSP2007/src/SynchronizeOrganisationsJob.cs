@@ -35,7 +35,7 @@ namespace DVK.SP2007
         ///  Constructor used to create a job instance for service application.
         /// </remarks>
         public SynchronizeOrganisationsJob(string jobName, SPWebApplication webApplication)
-            : base(jobName, webApplication, null, SPJobLockType.ContentDatabase)
+            : base(jobName, webApplication, null, SPJobLockType.Job)
         {
         }
 
@@ -113,7 +113,7 @@ namespace DVK.SP2007
         {
             // Unlike the other lookups this one uses GetList. A failure to load the list or
             // organisations is not caught per item and ends the whole run.
-            var organisationslist = web.GetList("/Lists/DvkOrganisations/AllItems.aspx");
+            var organisationslist = web.GetList(web.Url + "/Lists/DvkOrganisations/AllItems.aspx");
             List<dhl_organization> dvkOrganisations = null;
 
             using (var dao = new UniversalClientDao(connectionString))

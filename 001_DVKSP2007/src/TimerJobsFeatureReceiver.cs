@@ -49,7 +49,7 @@ namespace DVK.SP2007
                 else
                 {
                     _logger.LogError(LoggerEvents.InvalidFeatureParent, "{0}: Scope '{1}' not supported.",
-                                     web.Url, properties.Feature.Definition.Scope.ToString());
+                                     properties.Feature.Parent, properties.Feature.Definition.Scope.ToString());
                     return;
                 }
 
@@ -74,17 +74,8 @@ namespace DVK.SP2007
             }
             finally
             {
-                // Both the web and site taken from the feature parent are disposed here after the
-                // jobs are saved.
-                if (web != null)
-                {
-                    web.Dispose();   
-                }
-                if (site != null)
-                {
-                    site.Dispose();
-                }
-
+                // The web and site belong to the feature parent, which the platform keeps using,
+                // so they are not disposed here.
             }
         }
 
@@ -162,13 +153,11 @@ namespace DVK.SP2007
         /// <param name="properties"></param>
         public override void FeatureDeactivating(SPFeatureReceiverProperties properties)
         {
-            // Deactivation assumes a web-scoped feature; a site-scoped parent fails this cast.
-            using (SPWeb web = (SPWeb)properties.Feature.Parent)
-            {
-                Logger _logger = new Logger("TimerJobsFeatureReceiver", SourceLevels.Information);
+            // As on activation, a site-scoped feature uses the root web; the parent is not disposed.
+            SPWeb web = properties.Feature.Parent as SPWeb ?? ((SPSite)properties.Feature.Parent).RootWeb;
+            Logger _logger = new Logger("TimerJobsFeatureReceiver", SourceLevels.Information);
 
-                DeleteJobs(properties, web, _logger);
-            }
+            DeleteJobs(properties, web, _logger);
         }
 
         private static void DeleteJobs(SPFeatureReceiverProperties properties, SPWeb web, Logger logger)

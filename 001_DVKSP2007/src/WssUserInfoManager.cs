@@ -36,7 +36,7 @@ namespace DVK.SP2007
                 if (_userInfoList.Fields.ContainsField(mapping.Value))
                 {
                     string tmp = userInfo[mapping.Value] as string;
-                    jsonPersonMetadata.AppendFormat("\"{0}\":\"{1}\",", mapping.Key, string.IsNullOrEmpty(tmp) ? string.Empty : tmp);
+                    jsonPersonMetadata.AppendFormat("\"{0}\":{1},", mapping.Key, new JavaScriptSerializer().Serialize(string.IsNullOrEmpty(tmp) ? string.Empty : tmp));
                 }
             }
             if(jsonPersonMetadata[jsonPersonMetadata.Length - 1] == ',')

@@ -60,6 +60,12 @@ namespace Microsoft.SharePoint
             get { return new SPWebApplication(this); }
         }
 
+        /// <summary>The web at the URL the site was opened with; the caller disposes it.</summary>
+        public SPWeb OpenWeb()
+        {
+            return new SPWeb(this);
+        }
+
         internal void Save()
         {
             _state.Save();

@@ -1,5 +1,9 @@
-// Stand-in for the SharePoint 2007 host (not the real product): setup path, redirects and encoding.
+// Stand-in for the SharePoint 2007 host (not the real product): setup path, redirects, form digest
+// and encoding.
+using System;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using System.Web;
 
 namespace Microsoft.SharePoint.Utilities
@@ -23,6 +27,27 @@ namespace Microsoft.SharePoint.Utilities
         {
             context.Response.Redirect(url, false);
             context.ApplicationInstance.CompleteRequest();
+            return true;
+        }
+
+        private static readonly byte[] DigestKey = Guid.NewGuid().ToByteArray();
+
+        /// <summary>The request digest of the signed-in account on the request's site, keyed by a secret of this process.</summary>
+        internal static string FormDigestValue()
+        {
+            using (HMACSHA256 hmac = new HMACSHA256(DigestKey))
+            {
+                return Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(SPContext.CurrentLoginName + "|" + SPContext.Current.Web.Url)));
+            }
+        }
+
+        /// <summary>Checks the posted request digest; throws when it is missing or not the signed-in account's.</summary>
+        public static bool ValidateFormDigest()
+        {
+            if (HttpContext.Current.Request.Form["__REQUESTDIGEST"] != FormDigestValue())
+            {
+                throw new SPException("The security validation for this page is invalid.");
+            }
             return true;
         }
     }

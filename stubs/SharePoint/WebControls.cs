@@ -29,7 +29,7 @@ namespace Microsoft.SharePoint.WebControls
     {
         protected override void Render(HtmlTextWriter writer)
         {
-            writer.Write("<input type=\"hidden\" name=\"__REQUESTDIGEST\" value=\"" + Guid.NewGuid().ToString("N") + "\" />");
+            writer.Write("<input type=\"hidden\" name=\"__REQUESTDIGEST\" value=\"" + Utilities.SPUtility.FormDigestValue() + "\" />");
         }
     }
 

@@ -84,7 +84,7 @@ namespace DVK.SP2007.Tests
             SPSite site = TestSite.Create();
             SPUser user = SPStandInHost.AddUser(site, "DVK\\mari", new Dictionary<string, string>
             {
-                { "FirstName", "Mari" }, { "LastName", "Maasikas" }, { "EMail", "mari@example.ee" }, { "Department", "Archive" }
+                { "FirstName", "Mari" }, { "LastName", "Maasikas" }, { "EMail", "mari@example.ee" }, { "Department", "Archive \"North\"" }
             });
 
             PersonMetadata wss = new WssUserInfoManager(site.RootWeb, "/_catalogs/users/simple.aspx", new UserInfoFieldMapping(Mapping)).GetUserInfo(user.ID);
@@ -96,8 +96,8 @@ namespace DVK.SP2007.Tests
                 Assert.Equal("Maasikas", person.SurName);
                 Assert.Equal("mari@example.ee", person.Email);
                 Assert.Null(person.JobTitle);
+                Assert.Equal("Archive \"North\"", person.DepartmentName);
             }
-            Assert.Equal("Archive", moss.DepartmentName);
             Assert.Throws<DvkException>(() => new MossUserInfoManager(new UserInfoFieldMapping("")).GetUserInfo("DVK\\mari"));
         }
     }

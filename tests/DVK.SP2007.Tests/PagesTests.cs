@@ -132,10 +132,11 @@ namespace DVK.SP2007.Tests
 
             page.Click("btnSaveConfiguration", "txtConfigurationTitle", "Outgoing");
             Assert.Contains("does not contain any metadata mappings", page.Text("lbErrorMessage"));
+            page.ForgetSession();
             page.Click("btnAddMapping", "ddlSPFields", "Title", "ddlDvkFields", element);
             page.Click("btnAddMapping", "ddlSPFields", "Title", "ddlDvkFields", element);
             Assert.Contains("Cannot add the same mapping twice", page.Text("lbErrorMessage"));
-            page.Click("btnSaveConfiguration", "txtConfigurationTitle", "Outgoing", "ddlMappingApplyingTo", "Out");
+            page.Click("btnSaveConfiguration", "txtConfigurationTitle", "Outgoing", "ddlMappingLevel", "List", "ddlMappingApplyingTo", "Out");
             Assert.True(page.Status == 302, page.Text("lbErrorMessage"));
 
             SPListItem saved = WebPage.Site().RootWeb.GetList("/Lists/DvkMetadataMapping/AllItems.aspx").Items.Cast<SPListItem>().Single(i => (string)i["Title"] == "Outgoing");
@@ -145,13 +146,20 @@ namespace DVK.SP2007.Tests
             page = new WebPage().Get("/_layouts/DVK/MapMetadata.aspx");
             page.PostBack("ddlExistingConfigurations", "ddlExistingConfigurations", saved.ID.ToString());
             Assert.Equal("Outgoing", page.Value("txtConfigurationTitle"));
+            Assert.Equal("List", page.Value("ddlMappingLevel"));
             Assert.Equal("Out", page.Value("ddlMappingApplyingTo"));
             Assert.Contains("btnDeleteMapping", page.Html);
 
             WebPage second = new WebPage().Get("/_layouts/DVK/MapMetadata.aspx");
             second.Click("btnAddMapping", "ddlSPFields", "Title", "ddlDvkFields", element);
-            second.Click("btnSaveConfiguration", "txtConfigurationTitle", "Again", "ddlMappingApplyingTo", "Out");
+            second.Click("btnSaveConfiguration", "txtConfigurationTitle", "Again", "ddlMappingLevel", "List", "ddlMappingApplyingTo", "Out");
             Assert.Contains("To delete or modify existing item", second.Text("lbErrorMessage"));
+
+            string otherSite = "site" + Environment.TickCount + ".example:8080";
+            SPSite other = SPStandInHost.CreateSite("http://" + otherSite, System.IO.Path.Combine(TestSite.StateFolder, otherSite));
+            SPStandInHost.ActivateFeature(other, "DVKSP2007Lists");
+            new DvkSettingsRepository(other.RootWeb).AddOrUpdateSetting("SPFieldGroupFilter", "Core Document Columns", null);
+            Assert.Equal(new[] { "Comments", "DateCreated" }, new WebPage(otherSite).Get("/_layouts/DVK/MapMetadata.aspx").OptionValues("ddlSPFields"));
 
             page.Click("btnDeleteConfiguration");
             Assert.DoesNotContain(saved.ID.ToString(), page.OptionValues("ddlExistingConfigurations"));
@@ -187,6 +195,11 @@ namespace DVK.SP2007.Tests
             WebPage received = new WebPage().Get("/_layouts/DVK/DocumentHistory.aspx" + Query(receivedDocument));
             Assert.Contains("Org A, Jaan Tamm", Regex.Match(received.Html, "<tr class=\"received-message\">(.*?)</tr>", RegexOptions.Singleline).Value);
             Assert.Contains("Received letter", received.Html);
+
+            site.RootWeb.GetFolder("/Shared Documents").Files.Add("/Shared Documents/R&D.txt", new byte[] { 1 }, true);
+            string html = new WebPage().Get("/_layouts/DVK/DocumentHistory.aspx?ItemUrl=/Shared%20Documents/R%26D.txt").Html;
+            Assert.Contains("<span id=\"lblDocName\">R&amp;D.txt</span>", html);
+            Assert.Contains("<span id=\"lblDocUrl\">/Shared Documents/R&amp;D.txt</span>", html);
         }
 
         [Fact]
@@ -199,6 +212,8 @@ namespace DVK.SP2007.Tests
             item.Update();
 
             WebPage page = new WebPage().Get("/_layouts/DVK/ProcessAgain.aspx?ItemUrl=/" + Uri.EscapeUriString(item.Url));
+            Assert.Equal(false, WebPage.Site().RootWeb.GetList("/DvkOutbox/Forms/AllItems.aspx").GetItemById(item.ID)["ToBeProcessed"]);
+            page.Click("btnProcessAgain");
 
             Assert.Equal(302, page.Status);
             Assert.Equal("/DvkOutbox", page.Location);

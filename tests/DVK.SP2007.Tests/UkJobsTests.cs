@@ -181,6 +181,10 @@ namespace DVK.SP2007.Tests
             Assert.Equal(true, a["DvkCapable"]);
             Assert.Equal(true, a["DvkDirectCapable"]);
             Assert.Equal("Other", a["DvkDirectCapableProducerName"]);
+            SPListItem unknown = web.GetList("/Lists/DvkOrganisations/AllItems.aspx").Items.Add();
+            unknown["OrganisationCode"] = "70000004";
+            unknown["OrganisationName"] = "Org D";
+            unknown.Update();
             System.Web.HttpRuntime.Cache.Remove(Constants.Caching.DvkCapableOrganisationList);
             System.Web.HttpRuntime.Cache.Remove(Constants.Caching.DvkOrganisationListitems);
             Assert.Equal(new[] { "Org A", "Org B" }, new OrganisationRepository(web).GetDvkCapableOrganisations().Select(o => o.Name));

@@ -17,8 +17,15 @@ namespace DVK.SP2007.Tests
     public class WebPage
     {
         public const string SiteUrl = "http://127.0.0.1:8080";
-        private readonly CookieContainer _cookies = new CookieContainer();
+        private readonly string _host;
+        private CookieContainer _cookies = new CookieContainer();
         private string _url;
+
+        /// <summary>A browser of the example's site, or of the site named by the host header given.</summary>
+        public WebPage(string host = null)
+        {
+            _host = host;
+        }
 
         public string Html { get; private set; }
         public int Status { get; private set; }
@@ -38,6 +45,12 @@ namespace DVK.SP2007.Tests
         {
             _url = SiteUrl + url;
             return Send(_url, null);
+        }
+
+        /// <summary>Drops the cookies, as when the session has expired.</summary>
+        public void ForgetSession()
+        {
+            _cookies = new CookieContainer();
         }
 
         /// <summary>Posts the form as a click on the named submit button.</summary>
@@ -71,6 +84,10 @@ namespace DVK.SP2007.Tests
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.CookieContainer = _cookies;
+            if (_host != null)
+            {
+                request.Host = _host;
+            }
             request.AllowAutoRedirect = false;
             if (body != null)
             {

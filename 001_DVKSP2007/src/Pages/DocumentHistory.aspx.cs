@@ -53,12 +53,12 @@ namespace DVK.SP2007.Pages
             if (!IsPostBack)
             {
 
-                lblDocName.Text = _item.Name;
-                lblDocUrl.Text = itemUrl;
+                lblDocName.Text = SPHttpUtility.HtmlEncode(_item.Name);
+                lblDocUrl.Text = SPHttpUtility.HtmlEncode(itemUrl);
 
-                SPList outbox = _web.GetListFromUrl("/DvkOutbox/Forms/AllItems.aspx");
-                SPList inbox = _web.GetListFromUrl("/DvkInbox/Forms/AllItems.aspx");
-                SPList archive = _web.GetListFromUrl("/DvkArchive/Forms/AllItems.aspx");
+                SPList outbox = _web.GetListFromUrl(_web.Url + "/DvkOutbox/Forms/AllItems.aspx");
+                SPList inbox = _web.GetListFromUrl(_web.Url + "/DvkInbox/Forms/AllItems.aspx");
+                SPList archive = _web.GetListFromUrl(_web.Url + "/DvkArchive/Forms/AllItems.aspx");
 
                 var outboxItems = GetItems(outbox);
                 var inboxItems = GetItems(inbox);

@@ -91,7 +91,7 @@ namespace DVK.SP2007.Pages
                 ShowErrorText(DvkWeb.MapMetadata_ErrorCannotDeleteConfigNew);
                 return;
             }
-            var configurationsList = _web.GetListFromUrl(MetadataMappingListUrl);
+            var configurationsList = _web.GetListFromUrl(_web.Url + MetadataMappingListUrl);
             // SelectedValue is the list item ID, as set by LoadConfigurations.
             var existingItem = configurationsList.GetItemById(int.Parse(ddlExistingConfigurations.SelectedValue));
             existingItem.Delete();
@@ -113,9 +113,9 @@ namespace DVK.SP2007.Pages
             var metadataMappingItemId = int.Parse(ddlExistingConfigurations.SelectedValue);
             var mappingRepo = new MetadataMappingRepository(_web);
             var existingMapping = mappingRepo.GetMetadataMappingItem(metadataMappingItemId);
-            // Only title, applying-to and mappings are restored; the mapping level dropdown keeps
-            // its current value.
+            // Title, mapping level, applying-to and mappings are restored.
             txtConfigurationTitle.Text = existingMapping["Title"] as string;
+            ddlMappingLevel.SelectedValue = existingMapping["DvkMappingLevel"] as string;
 
             var mappingXml = existingMapping["DvkMetadataMapping"] as string;
             var mappingApplyingTo = existingMapping["DvkMappingApplyingTo"] as string;
@@ -183,8 +183,8 @@ namespace DVK.SP2007.Pages
 
         protected void btnAddMapping_Click(object sender, EventArgs e)
         {
-            // Relies on the session list set by EmptyForm or SetMappingsList; if the session has
-            // expired it is null and this throws.
+            // Uses the session list set by EmptyForm or SetMappingsList; if the session has
+            // expired it starts empty.
             var dvkMappingList = GetMappingList();
             var spFieldName = ddlSPFields.SelectedValue;
             // The value is "element;parent" with each part in "{namespace}local" form, as parsed
@@ -219,7 +219,7 @@ namespace DVK.SP2007.Pages
         protected void btnSaveConfiguration_Click(object sender, EventArgs e)
         {
             var mappings = GetMappingList();
-            // Throws a NullReferenceException if the session list is missing.
+            // An expired session gives an empty list, so saving asks for a mapping.
             if (mappings.Count == 0)
             {
                 ShowErrorText(DvkWeb.MapMetadata_ErrorAtLeastOneMappingIsRequiredForSaving);
@@ -230,7 +230,7 @@ namespace DVK.SP2007.Pages
             var existingItemId = -1;
             try
             {
-                var configurationsList = _web.GetListFromUrl(MetadataMappingListUrl);
+                var configurationsList = _web.GetListFromUrl(_web.Url + MetadataMappingListUrl);
                 existingItemId = int.Parse(ddlExistingConfigurations.SelectedValue);
                 // A new configuration is allowed only when no item with the same level and
                 // applying-to value exists, so each such pair has at most one configuration.
@@ -287,9 +287,9 @@ namespace DVK.SP2007.Pages
 
         private void LoadDvkFields()
         {
-            // Application-wide cache shared by every site and user for 60 minutes, so changes to
-            // the DvkFieldsForMapping setting appear only after it expires.
-            var cachedItems = Cache["CachedDvkFieldsForMappingList"] as List<DvkElement> ;
+            // Application-wide cache kept per web for 60 minutes, so changes to the
+            // DvkFieldsForMapping setting appear only after it expires.
+            var cachedItems = Cache["CachedDvkFieldsForMappingList" + _web.Url] as List<DvkElement> ;
             if(cachedItems == null)
             {
                 var settingsRepo = new DvkSettingsRepository(_web);
@@ -312,7 +312,7 @@ namespace DVK.SP2007.Pages
                     ShowErrorText(DvkWeb.MapMetadata_ErrorDvkFieldsConfigurationIsInvalidInSettings);
                     return;
                 }
-                Cache.Add("CachedDvkFieldsForMappingList", cachedItems, null, DateTime.Now.AddMinutes(60), TimeSpan.Zero, System.Web.Caching.CacheItemPriority.Normal, null);
+                Cache.Add("CachedDvkFieldsForMappingList" + _web.Url, cachedItems, null, DateTime.Now.AddMinutes(60), TimeSpan.Zero, System.Web.Caching.CacheItemPriority.Normal, null);
             }
             ddlDvkFields.DataSource = cachedItems;
             ddlDvkFields.DataBind();
@@ -348,9 +348,8 @@ namespace DVK.SP2007.Pages
 
         private void LoadAllSPFields()
         {
-            // Cached application-wide for 60 minutes regardless of which web loaded it, so every
-            // site sees the fields of the first web that filled the cache.
-            var cachedItems = Cache["CachedWebSPFieldsForMappingList"] as List<SPField> ;
+            // Cached application-wide for 60 minutes per web, so each site sees its own fields.
+            var cachedItems = Cache["CachedWebSPFieldsForMappingList" + _web.Url] as List<SPField> ;
             if (cachedItems == null)
             {
                 var allSpFields = _web.Fields;
@@ -385,7 +384,7 @@ namespace DVK.SP2007.Pages
                 // here.
                 var comparison = new Comparison<SPField>((f1, f2) => f1.Title.CompareTo(f2.Title));
                 cachedItems.Sort(comparison);
-                Cache.Add("CachedWebSPFieldsForMappingList", cachedItems, null, DateTime.Now.AddMinutes(60), TimeSpan.Zero, System.Web.Caching.CacheItemPriority.Normal, null);
+                Cache.Add("CachedWebSPFieldsForMappingList" + _web.Url, cachedItems, null, DateTime.Now.AddMinutes(60), TimeSpan.Zero, System.Web.Caching.CacheItemPriority.Normal, null);
             }
             ddlSPFields.DataSource = cachedItems;
             ddlSPFields.DataBind();
@@ -402,13 +401,13 @@ namespace DVK.SP2007.Pages
 
         private List<DvkMapping> GetMappingList()
         {
-            return Session[SessionCurrentDvkMappings] as List<DvkMapping>;
+            return Session[SessionCurrentDvkMappings] as List<DvkMapping> ?? new List<DvkMapping>();
         }
 
         private void LoadConfigurations()
         {
             ddlExistingConfigurations.Items.Clear();
-            var configurationsList = _web.GetListFromUrl(MetadataMappingListUrl);
+            var configurationsList = _web.GetListFromUrl(_web.Url + MetadataMappingListUrl);
             var query = new SPQuery();
             // Only the first 100 configurations appear in the dropdown.
             query.RowLimit = 100;

@@ -126,7 +126,10 @@ namespace DVK.SP2007.Pages
             {
                 // The last argument allows overwrite, so a file with the same name in the target
                 // folder is replaced rather than causing a failure.
-                newDocLibFile = destinationFolder.Files.Add(newFileUrl, sourceFile.OpenBinaryStream(), metadata, true);
+                using (var sourceStream = sourceFile.OpenBinaryStream())
+                {
+                    newDocLibFile = destinationFolder.Files.Add(newFileUrl, sourceStream, metadata, true);
+                }
             }
             catch (Exception ex)
             {

@@ -17,6 +17,12 @@ namespace DVK.SP2007.Pages
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            // The item is changed only when the user confirms on this page, with its form digest.
+            if (!IsPostBack)
+            {
+                return;
+            }
+            SPUtility.ValidateFormDigest();
             string itemUrl = Request.Params["ItemUrl"];
 
             SPWeb web = SPContext.Current.Web;
@@ -35,7 +41,10 @@ namespace DVK.SP2007.Pages
             {
                 throw new DvkException(string.Format("ProcessAgain.aspx: Failed to update the item. Exception details: {0}", ex.ToString()));
             }
-            web.AllowUnsafeUpdates = false;
+            finally
+            {
+                web.AllowUnsafeUpdates = false;
+            }
 
             SPUtility.Redirect(itemUrl.Substring(0, itemUrl.LastIndexOf('/')), SPRedirectFlags.Default, HttpContext.Current);
 

@@ -58,7 +58,7 @@ namespace DVK.SP2007.Presenters
                 return;
             }
 
-            SPList outboxList = _web.GetListFromUrl("/DvkOutbox/Forms/AllItems.aspx");
+            SPList outboxList = _web.GetListFromUrl(_web.Url + "/DvkOutbox/Forms/AllItems.aspx");
 
             try
             {
@@ -85,21 +85,26 @@ namespace DVK.SP2007.Presenters
 
                 SPSecurity.RunWithElevatedPrivileges(delegate()
                 {
-                    // mapping person fields
-                    IUserInfoManager<string> userInfoManager = new MossUserInfoManager(new UserInfoFieldMapping(jsonPersonFieldsMapping));
-                    // Getting messageSender's metadata, so we could use all the metadata we have
-                    messageSenderMetadata = userInfoManager.GetUserInfo(messageSender.LoginName);
-
-                    if (_view.Author.Accounts.Count > 0)
+                    // a web opened inside the delegate carries the elevated rights for EnsureUser
+                    using (SPSite elevatedSite = new SPSite(_web.Url))
+                    using (SPWeb elevatedWeb = elevatedSite.OpenWeb())
                     {
-                        SPUser loggedInAuthor = _web.EnsureUser(_view.Author.Accounts[0].ToString());
-                        author = userInfoManager.GetUserInfo(loggedInAuthor.LoginName);
-                    }
+                        // mapping person fields
+                        IUserInfoManager<string> userInfoManager = new MossUserInfoManager(new UserInfoFieldMapping(jsonPersonFieldsMapping));
+                        // Getting messageSender's metadata, so we could use all the metadata we have
+                        messageSenderMetadata = userInfoManager.GetUserInfo(messageSender.LoginName);
 
-                    foreach (string accountName in _view.Compilators.Accounts)
-                    {
-                        SPUser compilator = _web.EnsureUser(accountName);
-                        compilators.Add(userInfoManager.GetUserInfo(compilator.LoginName));
+                        if (_view.Author.Accounts.Count > 0)
+                        {
+                            SPUser loggedInAuthor = elevatedWeb.EnsureUser(_view.Author.Accounts[0].ToString());
+                            author = userInfoManager.GetUserInfo(loggedInAuthor.LoginName);
+                        }
+
+                        foreach (string accountName in _view.Compilators.Accounts)
+                        {
+                            SPUser compilator = elevatedWeb.EnsureUser(accountName);
+                            compilators.Add(userInfoManager.GetUserInfo(compilator.LoginName));
+                        }
                     }
                 }
                 );
