@@ -76,6 +76,10 @@ namespace DVK.SP2007.Tests
             Assert.Equal((int)DvkSendingStatus.Waiting, item["SendingStatus"]);
             Assert.Equal("Waiting", item["SendingStatusText"]);
             Assert.Equal(false, item["ToBeProcessed"]);
+
+            DvkMessage organisationOnly = new DvkMessage { DataXml = new DvkXml(), Title = "Organisation only", Sender = new SenderReceiverInfo { Organisation = new UnitInfo { Code = "10000001", Name = "Sender Org" } } };
+            new UniversalClient.DataAccess.UniversalClientDao(new DvkSettingsRepository(site.RootWeb).QuerySetting("DvkUKDatabaseConnectionString")).AddMessage(organisationOnly);
+            Assert.Equal("10000001", UkDatabase.Rows("SELECT * FROM dbo.dhl_message WHERE dhl_message_id = @p0", organisationOnly.Id).Single()["sender_org_code"]);
         }
 
         [Fact]

@@ -112,6 +112,13 @@ namespace DVK.SP2007.Tests
             Assert.Equal("2009-03-05T14:07:09", read.GetElementValue(DvkMetaXmlPart.ElementNameLetterMetadata, DvkMetaXmlPart.ElementNameLetterMetadataSignDate));
             Assert.Equal("Report", read.MetaXml.GetLetterMetadata().Element(DvkMetaXmlPart.ElementNameLetterMetadataTitle).Value);
             Assert.Throws<DvkException>(() => read.Transport.AddSender(sender));
+
+            read.MetaXml.AddOrUpdateLetterMetadata(null, "S-1", "Letter", "EST", null);
+            Assert.Equal("", read.MetaXml.GetLetterMetadata().Element(DvkMetaXmlPart.ElementNameLetterMetadataTitle).Value);
+            DvkTransportXmlPart transport = new DvkTransportXmlPart();
+            transport.AddSender(new SenderReceiverInfo { Organisation = new UnitInfo { Code = "30000003", Name = "Other Org" } });
+            read.SetXml(transport.Element.ToString());
+            Assert.Equal("30000003", read.Transport.GetSender().Organisation.Code);
         }
 
         [Fact]
@@ -123,6 +130,10 @@ namespace DVK.SP2007.Tests
             string expected = Convert.ToBase64String(SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(canonical)));
             Assert.Equal(expected, DigiDocFileData.ComputeSHA1Hash(data));
             Assert.Contains(data.GetDataFileXml().TrimEnd('\n'), new SignedDoc(data).ToString());
+
+            DigiDocFileData ampersand = new DigiDocFileData { Filename = "R&D.txt", MimeType = "text/plain", Contents = Encoding.UTF8.GetBytes("hello"), Size = 5 };
+            Assert.Equal(28, DigiDocFileData.ComputeSHA1Hash(ampersand).Length);
+            Assert.Equal("R&D.txt", (string)XElement.Parse(ampersand.GetDataFileXml()).Attribute("Filename"));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Security;
 using System.Text;
 using System.IO;
 using System.Security.Cryptography;
@@ -117,14 +118,14 @@ namespace DVK.SP2007.UniversalClient
                 dataFileContentsSb.Append('\n');
             }
 
-            // The start tag is built after the body and inserted at position 0. Attribute values
-            // are not XML-escaped, so a quote or & in Filename or MimeType yields broken XML.
+            // The start tag is built after the body and inserted at position 0. Filename and
+            // MimeType are XML-escaped, so a quote or & in them stays well-formed.
             dataFileContentsSb.Insert(0,
                 string.Format("<DataFile ContentType=\"{0}\" Filename=\"{1}\" Id=\"{2}\" MimeType=\"{3}\" Size=\"{4}\" xmlns=\"{5}\" >",
                     ContentTypeEmbeddedBase64, 
-                    Filename, 
+                    SecurityElement.Escape(Filename), 
                     Id, 
-                    MimeType, 
+                    SecurityElement.Escape(MimeType), 
                     Size, 
                     DefaultDigiDocXmlNamespace));
 
@@ -170,9 +171,10 @@ namespace DVK.SP2007.UniversalClient
             int retVal = FindMimeFromData(IntPtr.Zero, null, dataBytes, dataBytes.Length, mimeProposed, 0, out mimeOut, 0);
             if (retVal == 0 && mimeOut != IntPtr.Zero)
             {
-                // Only the string is copied here. The unmanaged buffer urlmon allocated is not
-                // freed in this method.
-                return Marshal.PtrToStringUni(mimeOut);
+                // The string is copied, then the unmanaged buffer urlmon allocated is freed.
+                string mimeOutText = Marshal.PtrToStringUni(mimeOut);
+                Marshal.FreeCoTaskMem(mimeOut);
+                return mimeOutText;
             }
             else
             {

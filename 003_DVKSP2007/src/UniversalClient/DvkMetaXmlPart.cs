@@ -192,8 +192,7 @@ namespace DVK.SP2007.UniversalClient
             )
         {
             // Each field is written even when its value is null, so every element exists in the
-            // output. A null value leaves an empty element on first write; on a later call
-            // SetValue throws on null.
+            // output. A null value leaves an empty element, on first write and on later calls.
             XElement element = AddOrGetElement(ElementNameLetterMetadata);
 
             AddOrUpdateElement(element, ElementNameLetterMetadataSignDate, XmlHelper.GetISO8601DateTime(signDate));
@@ -255,9 +254,8 @@ namespace DVK.SP2007.UniversalClient
                 // and lastname "Anna Tamm". A name with no space leaves firstname empty and puts
                 // the whole name in lastname.
                 firstname = string.IsNullOrEmpty(recipient.Person.Name) || recipient.Person.Name.IndexOf(" ") < 0 ? string.Empty : recipient.Person.Name.Remove(recipient.Person.Name.IndexOf(" "));
-                // Replace removes every occurrence of firstname plus a space, not just the leading
-                // one.
-                lastname = string.IsNullOrEmpty(recipient.Person.Name) ? string.Empty : recipient.Person.Name.Replace(firstname + " ", "");
+                // Everything after the first space is the lastname.
+                lastname = string.IsNullOrEmpty(recipient.Person.Name) ? string.Empty : recipient.Person.Name.Substring(recipient.Person.Name.IndexOf(" ") + 1);
             }
 
             // Organisation is dereferenced without a check, so it must be non-null; a missing
@@ -396,7 +394,7 @@ namespace DVK.SP2007.UniversalClient
             }
             else
             {
-                element.SetValue(elementValue);
+                element.ReplaceNodes(elementValue);
             }
 
             return element;

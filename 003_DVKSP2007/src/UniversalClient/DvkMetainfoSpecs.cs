@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -195,7 +196,7 @@ namespace DVK.SP2007.UniversalClient
         public static string GetISO8601Date(DateTime? dateTime)
         {
             if (dateTime.HasValue)
-                return dateTime.Value.ToString("yyyy-MM-dd");
+                return dateTime.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             return String.Empty;
         }
 
@@ -212,7 +213,7 @@ namespace DVK.SP2007.UniversalClient
         {
             // HH is a 24-hour clock, so 2:07:09 PM becomes 14:07:09.
             if (dateTime.HasValue)
-                return dateTime.Value.ToString("HH:mm:ss");
+                return dateTime.Value.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
             return String.Empty;
         }
     }

@@ -196,8 +196,8 @@ namespace DVK.SP2007.UniversalClient
         public void SetXml(string xml)
         {
             // The first direct child with the same name is removed, and the new element is
-            // appended last, so a replaced part moves to the end. Part objects created earlier
-            // still point at the removed node.
+            // appended last, so a replaced part moves to the end. The part objects are then
+            // wrapped again around the document's nodes.
             XElement xEl = XElement.Parse(xml);
             XElement existing = this._dvkXml.Element(xEl.Name);
             if (existing != null)
@@ -205,6 +205,9 @@ namespace DVK.SP2007.UniversalClient
                 existing.Remove();
             }
             this._dvkXml.Add(xEl);
+            _metainfoMessagePart = new DvkMetainfoXmlPart(GetXmlPart(DvkMetainfoXmlPart.ElementNameMetainfo));
+            _metaxmlMessagePart = new DvkMetaXmlPart(GetXmlPart(DvkMetaXmlPart.ElementNameMetaXml));
+            _transportMessagePart = new DvkTransportXmlPart(GetXmlPart(DvkTransportXmlPart.ElementNameTransport));
         }
 
         public override string ToString()
