@@ -17,6 +17,8 @@ namespace Microsoft.SharePoint.Utilities
 
     public static class SPUtility
     {
+        private static readonly byte[] DigestKey = Guid.NewGuid().ToByteArray();
+
         /// <summary>A path under the setup ("12") folder named by the SharePoint.SetupPath setting.</summary>
         public static string GetGenericSetupPath(string strSubdir)
         {
@@ -29,8 +31,6 @@ namespace Microsoft.SharePoint.Utilities
             context.ApplicationInstance.CompleteRequest();
             return true;
         }
-
-        private static readonly byte[] DigestKey = Guid.NewGuid().ToByteArray();
 
         /// <summary>The request digest of the signed-in account on the request's site, keyed by a secret of this process.</summary>
         internal static string FormDigestValue()
